@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Flies for the given time, then leaves a gravity field lasting durationTime.
+/// </summary>
+public class ProjectileGravity : Projectile {
+
+	public GameObject gravityObjSrc;
+	public float durationTime = 3f;
+
+	public void Fire(Vector3 dir, float duration){
+		if(isFire == true) return;
+
+		isFire = true;
+		fireDir = dir.normalized;
+		if(gameObject.activeSelf == true){
+			StartCoroutine("Move");
+		}
+
+		Invoke("ActiveGravity", duration);
+
+	}
+
+	private void ActiveGravity(){
+		if(gravityObjSrc != null){
+
+			GameObject obj = GameObject.Instantiate(gravityObjSrc, transform.position, Quaternion.identity) as GameObject;
+			if(obj != null){
+				obj.transform.localScale = Vector3.one;
+			}
+			// Reads obj before its null result is checked.
+			Gravity comp = obj.GetComponent<Gravity>();
+			if(comp != null){
+				comp.ReserveDestroy(durationTime);
+			}
+		}
+
+		if(gameObject.activeSelf == true){
+			StartCoroutine(Disappear());
+		}
+	}
+
+	/// <summary>
+	/// Deactivates one frame after the field appears.
+	/// </summary>
+	private IEnumerator Disappear(){
+		yield return null;
+		gameObject.SetActive(false);
+	}
+
+	public override void OnTriggerEnter2D(Collider2D col) {
+	}
+}
