@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MobileNativePopups;
 using System.Collections;
 
 public class ALLKILLTurret : PlanetObject {

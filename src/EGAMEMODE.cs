@@ -1,0 +1,5 @@
+public enum EGAMEMODE
+{
+    NORMALMODE = 0,
+    INFINITYMODE = 1
+}
