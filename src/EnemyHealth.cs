@@ -37,8 +37,11 @@ public class EnemyHealth : MonoBehaviour {
 		hp = maxHp;
 	}
 
+	/// <summary>
+	/// Whole hit points, as the boss's HP text shows them.
+	/// </summary>
 	public void SetHpRatio (float ratio) {
-		maxHp = baseHp * ratio;
+		maxHp = Mathf.Round (baseHp * ratio);
 		hp = maxHp;
 	}
 

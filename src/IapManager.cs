@@ -358,6 +358,31 @@ public class IapManager : MonoBehaviour, IStoreListener
     bool isBuy = false;
     void BuyProductID(string productId)
     {
+        if (IsInitialized())
+        {
+            Product product = m_StoreController.products.WithID(productId);
+
+            if (product != null && product.availableToPurchase)
+            {
+                Debug.Log("Purchasing product : " + product.definition.id);
+                isBuy = true;
+                if(loadingBlockOn != null)
+                    loadingBlockOn();
+                m_StoreController.InitiatePurchase(product);
+            }
+            else
+            {
+                Debug.Log("BuyProductID FAIL. Product not found or not available : " + productId);
+                if(loadingBlockOff != null)
+                    loadingBlockOff();
+            }
+        }
+        else
+        {
+            Debug.Log("BuyProductID FAIL. Not initialized.");
+            if(loadingBlockOff != null)
+                loadingBlockOff();
+        }
     }
 
     public void RestorePurchases()

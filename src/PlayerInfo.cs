@@ -220,6 +220,7 @@ public class PlayerInfo : MonoBehaviour
         if (!watchedRatePopup)
         {
             myGameStartCount++;
+            ObscuredPrefs.SetInt(RATEPOPUPCOUNT, myGameStartCount);
 
             if (myGameStartCount >= RatePopupCount)
             {

@@ -19,6 +19,8 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
         static float fixedAccumulator;
+        /// <summary>The scene SceneManager.LoadScene asked for (-1: none); Step loads it first.</summary>
+        internal static int pendingScene = -1;
 
         /// <summary>Called at the end of each frame; the tween stand-in hangs its step here.</summary>
         public static event Action<float, float> LateFrame;
@@ -38,11 +40,18 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine, invoke and the clock: a fresh engine.</summary>
         public static void Reset()
         {
+            var scripts = new HashSet<Type>();
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components) { c.destroyed = true; scripts.Add(c.GetType()); }
             }
+            // A fresh engine is a fresh program: the scripts' static fields (IapManager's store link,
+            // the singletons) start over at their defaults.
+            foreach (Type t in scripts)
+                if (t.Assembly != typeof(Engine).Assembly)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             objects.Clear();
             Errors.Clear();
             awoken.Clear();
@@ -52,6 +61,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             delayedDestroys.Clear();
             fixedAccumulator = 0f;
+            pendingScene = -1;
             Time.Reset();
             Physics2D.Reset();
             Input.Reset();
@@ -124,7 +134,7 @@ namespace UnityEngine
             foreach (GameObject g in list)
             {
                 if (now && !g.activeInHierarchy) continue;
-                if (!now && !g.activeSelfValue) continue;
+                if (!now && g != go && !g.activeSelfValue) continue;
                 foreach (Component c in g.components.ToArray())
                 {
                     if (now) Awaken(c);
@@ -166,6 +176,13 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
         public static void Step(float dt)
         {
+            if (pendingScene >= 0)
+            {
+                int index = pendingScene;
+                pendingScene = -1;
+                UnloadScene();
+                SceneManagement.SceneManager.sceneLoader?.Invoke(index);
+            }
             Time.Advance(dt);
             foreach (MonoBehaviour mb in LiveBehaviours())
                 if (Live(mb) && started.Add(mb)) Send(mb, "Start");

@@ -184,10 +184,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Set by the host: builds the scene again after the old one is unloaded.</summary>
         public static Action<int> sceneLoader;
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Engine.UnloadScene();
-            sceneLoader?.Invoke(sceneBuildIndex);
-        }
+        /// <summary>As in the engine, the scene loads when the next frame begins, not at once.</summary>
+        public static void LoadScene(int sceneBuildIndex) { Engine.pendingScene = sceneBuildIndex; }
     }
 }
