@@ -119,15 +119,14 @@ public class Runner
         Component c = Find(target);
         var start = new Vector2(p[0], p[1]);
         var end = new Vector2(p[2], p[3]);
-        var e = new PointerEventData { position = start, pressPosition = start };
+        var e = new PointerEventData { position = start };
         foreach (Component h in c.gameObject.GetComponents()) (h as IPointerDownHandler)?.OnPointerDown(e);
         foreach (Component h in c.gameObject.GetComponents()) (h as IBeginDragHandler)?.OnBeginDrag(e);
         Frame();
         const int steps = 10;
         for (int i = 1; i <= steps; i++)
         {
-            Vector2 next = Vector2.Lerp(start, end, (float)i / steps);
-            e = new PointerEventData { position = next, pressPosition = start, delta = next - e.position };
+            e = new PointerEventData { position = Vector2.Lerp(start, end, (float)i / steps) };
             foreach (Component h in c.gameObject.GetComponents()) (h as IDragHandler)?.OnDrag(e);
             Frame();
         }

@@ -30,7 +30,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float at;
-            public float repeat;
         }
 
         internal static void Register(GameObject go) { objects.Add(go); }
@@ -248,9 +247,9 @@ namespace UnityEngine
                 if (co.owner == (object)owner && which(co)) { co.done = true; coroutines.Remove(co); }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            invokes.Add(new InvokeCall { target = target, method = method, at = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeCall { target = target, method = method, at = Time.time + delay });
         }
 
         internal static bool IsInvoking(MonoBehaviour target, string method)
@@ -269,7 +268,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(call) || Time.time < call.at - 1e-5f) continue;
                 if (call.target.destroyed) { invokes.Remove(call); continue; }
-                if (call.repeat > 0f) call.at += call.repeat; else invokes.Remove(call);
+                invokes.Remove(call);
                 Send(call.target, call.method);
             }
         }

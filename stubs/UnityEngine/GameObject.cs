@@ -133,12 +133,5 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.Objects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
     }
 }

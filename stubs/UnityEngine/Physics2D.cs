@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
         public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
@@ -31,7 +30,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
 
         internal Vector2 HalfExtents
         {
@@ -41,14 +40,8 @@ namespace UnityEngine
         internal override float Reach { get { return HalfExtents.magnitude; } }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
-    }
+    /// <summary>Marks the body whose object gets its colliders' trigger messages too.</summary>
+    public class Rigidbody2D : Component { }
 
     public struct LayerMask
     {
@@ -75,9 +68,7 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
 
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -234,7 +225,7 @@ namespace UnityEngine
                 {
                     Vector2 p = origin + dir * t;
                     bool inside = col is CircleCollider2D c ? Vector2.Distance(p, c.Center) <= c.WorldRadius : BoxCircle((BoxCollider2D)col, p, 0f);
-                    if (inside) { bestDistance = t; best = new RaycastHit2D { collider = col, point = p, distance = t }; break; }
+                    if (inside) { bestDistance = t; best = new RaycastHit2D { collider = col, point = p }; break; }
                 }
             }
             return best;

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) { this.name = name; }
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public int pixelWidth = 1242;
         public int pixelHeight = 2208;
 
@@ -63,31 +61,25 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float normalizedTime;
-        internal string state;
-        public bool IsName(string name) { return state == name; }
     }
 
     /// <summary>Every state lasts one second; normalizedTime grows by deltaTime x speed.</summary>
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        string state = "";
         float normalizedTime;
         int lastFrame = -1;
 
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName)
         {
-            state = stateName;
-            this.normalizedTime = normalizedTime;
+            normalizedTime = 0f;
             lastFrame = Time.frameCount;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Tick();
-            return new AnimatorStateInfo { normalizedTime = normalizedTime, state = state };
+            return new AnimatorStateInfo { normalizedTime = normalizedTime };
         }
 
         void Tick()
@@ -107,7 +99,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 
@@ -116,7 +107,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool mute;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
@@ -164,10 +154,8 @@ namespace UnityEngine
     /// <summary>No network here: every request ends at once with an error.</summary>
     public class WWW : IDisposable
     {
-        public string url;
-        public WWW(string url, WWWForm form) { this.url = url; }
+        public WWW(string url, WWWForm form) { }
         public bool isDone { get { return true; } }
-        public string error { get { return "no network"; } }
         public string text { get { return ""; } }
         public void Dispose() { }
     }
