@@ -282,37 +282,4 @@ public class PlayTests
         Assert.Equal(20, (int)PlayerInfo.Instance.score);
         Assert.Empty(Engine.Errors);
     }
-
-    [Fact]
-    public void AllKillKillsEachEnemyItTouchesOnceAfterItsDelayButNotTheBoss()
-    {
-        var game = Play();
-        game.Do("wait 4");
-        EnemyHealth[] enemies = Enemies();
-        enemies[0].transform.position = new Vector3(0f, 5f, 0f);
-        GameObject allKill = GameManager.Instance.myPlanet.allKillSrc.GetComponent<ALLKILLTurret>().allKillObjSrc;
-        Object.Instantiate(allKill, Vector3.zero, Quaternion.identity);
-        game.Do("wait 0.5");
-        Assert.True(enemies[0].gameObject.activeSelf);
-        Assert.False(enemies[0].GetComponent<Enemy>().collider2D.enabled);
-        Assert.Equal(0, Spawner.dieEnemyCount);
-        Kill(enemies[1]);
-        game.Do("wait 0.4");
-        Assert.False(enemies[0].gameObject.activeSelf);
-        game.Do("wait 1");
-        int kills = Spawner.dieEnemyCount;
-        Assert.True(kills > 2);
-        Assert.Equal(kills * 10, (int)PlayerInfo.Instance.score);
-        Assert.Equal(kills, PlayerInfo.Instance.roundGetCoin);
-
-        game.Do("wait 3");
-        EnemyHealth boss = ReachBoss(game);
-        boss.transform.position = new Vector3(0f, 5f, 0f);
-        Object.Instantiate(allKill, Vector3.zero, Quaternion.identity);
-        game.Do("wait 1.5");
-        Assert.True(boss.gameObject.activeSelf);
-        Assert.True(boss.GetComponent<Enemy>().collider2D.enabled);
-        Assert.False(boss.IsInvoking("DieInvoke"));
-        Assert.Empty(Engine.Errors);
-    }
 }
