@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -93,6 +94,33 @@ public class AdsSkinsTests
         Assert.True(((GameObject)Scene.GetField(slot, "usedObj")).activeSelf);
         Assert.Equal(EPlanetSkin.SKIN2, TestGame.Data.mySkin);
         Assert.Same(SkinSprite(EPlanetSkin.SKIN2), PlanetSprite);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheInterstitialComesEveryThirdGameAndAWatchedVideoIsCountedAndSaved()
+    {
+        var game = new TestGame(prepare: turretPlaced);
+        game.Do("press UIManager.MainToOnceDepth", "wait 1", "press UIManager.SelectMode 0", "wait 1");
+        var shown = new List<bool>();
+        for (int i = 0; i < 3; i++)
+        {
+            if (i > 0) game.Do("press UIManager.ScoreSceneToGoPrepareScene", "wait 1");
+            game.Do("press UIManager.GameStart", "wait 3");
+            Engine.Send(GameManager.Instance.myPlanet, "Die");
+            shown.Add(StoreTests.Logged(game, "wait 4").Contains("interstitial ad shown"));
+        }
+        Assert.Equal(new[] { false, false, true }, shown);
+        Assert.Equal(1, TestGame.Data.showInterstitialCount);
+        Assert.Equal(0, PlayerInfo.Instance.GetInterstitialGameStartCount());
+
+        // A purchase came first: the first watched video sends the purchase-and-video event.
+        StoreTests.Paid(game, "press UIManager.InAppBuyCoinX2");
+        Assert.Contains("event IAPRV", StoreTests.Logged(game, "press UIManager.ShowAdsAndGetCoin", "wait 3"));
+        game.Restart();
+        Assert.Equal(1, TestGame.Data.showRewardVideoCount);
+        Assert.True(TestGame.Data.isHaveDoneRewardAds);
+        Assert.Equal(1, TestGame.Data.showInterstitialCount);
         Assert.Empty(Engine.Errors);
     }
 }
