@@ -61,6 +61,7 @@ public class AirDotTurret : PlanetObject {
 		if (ObjectPoolManager.TryGetNextObject ("ProjectileAirDot", myFireTrans.position, myFireTrans.rotation, out newObj)) {
 			ProjectileAirDot proj = newObj.GetComponent<ProjectileAirDot> ();
 			if (proj) {
+				proj.damage = damage;
 				proj.Fire (myFireTrans.up, 0.5f);
 				// The duration is set after Fire has been called.
 				proj.durationTime = durationTime;

@@ -37,6 +37,7 @@ public class EnemyMine : MonoBehaviour {
 		transform.DOKill();
 		collider2D.enabled = false;
 		spriteRenderer.sortingOrder = 20;
+		anim.speed = 1f;
 
 		if(IsInvoking("SelfExplosion") == true){
 			CancelInvoke("SelfExplosion");

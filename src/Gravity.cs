@@ -65,7 +65,7 @@ public class Gravity : MonoBehaviour {
 		}
 	}
 
-	void Reset () {
+	void RetargetEnemies () {
 		foreach (var item in enemyList) {
 			if (item != null && !item.isDie) {
 				// Surviving enemies are aimed back at the planet after the pull.
@@ -81,6 +81,7 @@ public class Gravity : MonoBehaviour {
 	}
 
 	void DestroyMe () {
+		RetargetEnemies ();
 		GameManager.Instance.RemoveDestroyObj (gameObject);
 		//旋渦のエフェクト生成
 		if (gravityEndSrc) {

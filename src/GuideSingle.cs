@@ -43,9 +43,10 @@ public class GuideSingle : PlanetObject {
 	}
 
 	public override void FireStart() {
-        // A missile still held at the fire point is handed back to its stored parent before a new
-        // round starts.
+        // A missile still held at the fire point goes back to its pool and its stored parent before
+        // a new round starts.
         if (projectileTrans != null && projectileTransParent != null) {
+            projectileTrans.gameObject.SetActive(false);
             projectileTrans.SetParent(projectileTransParent);
             projectileTrans = null;
             projectileTransParent = null;
@@ -74,6 +75,7 @@ public class GuideSingle : PlanetObject {
 
 	public override void FireStop() {
 		if (projectileTrans != null && projectileTransParent != null) {
+			projectileTrans.gameObject.SetActive(false);
 			projectileTrans.SetParent(projectileTransParent);
             projectileTrans = null;
             projectileTransParent = null;
@@ -102,6 +104,7 @@ public class GuideSingle : PlanetObject {
     private void OnDisable()
     {
         if (projectileTrans != null && projectileTransParent != null) {
+            projectileTrans.gameObject.SetActive(false);
             projectileTrans.SetParent(projectileTransParent);
             projectileTrans = null;
             projectileTransParent = null;
@@ -122,6 +125,7 @@ public class GuideSingle : PlanetObject {
 			ProjectileGuide projectile = newObj.GetComponent<ProjectileGuide>();
 
 			projectileTrans = newObj.transform;
+			projectileTransParent = projectileTrans.parent;
 			projectileTrans.localScale = Vector3.zero;
 			projectileTrans.DOScale(1, 0.3f).SetEase(Ease.OutCubic);
 
@@ -143,6 +147,7 @@ public class GuideSingle : PlanetObject {
 
 			AudioManager.Instance.PlaySFX("turret_missile_shoot");
 			projectile.Fire(projectile.transform.up);
+			projectileTrans = null;
 		}
 	}
 }

@@ -30,8 +30,8 @@ public class IceSlowTurret : PlanetObject {
 
 	public override void Upgrade() {
 		damage += 10;
-		++firePerSec;
-		SetFirePerSec(firePerSec);
+		// One level up: 0.1 s shorter, never below the 1.2 s floor of FireStart.
+		fireCoolTime = Mathf.Max(fireCoolTime - 0.1f, 1.2f);
 	}
 
 	public void SetFirePerSec(float fireCount) {

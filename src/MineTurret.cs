@@ -144,6 +144,7 @@ public class MineTurret : PlanetObject {
 
 			AudioManager.Instance.PlaySFX("turret_missile_shoot");
 			projectile.Fire(projectile.transform.up);
+			projectileTrans = null;
 		}
 	}
 }

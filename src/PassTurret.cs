@@ -39,9 +39,8 @@ public class PassTurret : PlanetObject {
             damage = damage + (damage * buffDamagePer);
         }
 
-        // The rate here is 1 plus 0.05 per level. Only a call to SetFirePerSec turns it into a
-        // cooldown.
-        firePerSec = Mathf.Min(1 + level * 0.05f);
+        // The rate is 1 plus 0.05 per level, set through SetFirePerSec so the cooldown follows it.
+        SetFirePerSec(Mathf.Min(1 + level * 0.05f));
 		StopCoroutine("FireCoroutine");
 		StartCoroutine("FireCoroutine");
 	}
@@ -56,8 +55,7 @@ public class PassTurret : PlanetObject {
 		while (true) {
 			totalTime += Time.deltaTime;
 
-			// Uses the cooldown last set by OnEnable or SetFirePerSec. With the default 2 per
-			// second that is 0.5 s.
+			// Uses the cooldown last set by SetFirePerSec: 1 s at level 1.
 			if (totalTime >= fireCoolTime) {
 				totalTime -= fireCoolTime;
 				Fire();

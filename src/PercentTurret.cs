@@ -53,7 +53,7 @@ public class PercentTurret : PlanetObject {
 	}
 
 	public override void FireStop() {
-		StopCoroutine("FireCoroutine");
+		StopAllCoroutines();
 	}
 
 	private IEnumerator FireCoroutine() {

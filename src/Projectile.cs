@@ -19,8 +19,9 @@ public class Projectile : MonoBehaviour {
 		isFire = false;
 		fireDir = Vector3.zero;
 
-		// Coroutines from a previous use of a pooled object are stopped here.
+		// Coroutines and Invoke timers from a previous use of a pooled object are stopped here.
 		StopAllCoroutines();
+		CancelInvoke();
 		StartCoroutine(CheckOutSideCamera());
 	}
 

@@ -2,11 +2,13 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Flies for the given time, then leaves a damage-over-time field that lasts durationTime.
+/// Flies for the given time, then leaves a damage-over-time field that lasts durationTime and
+/// carries this damage.
 /// </summary>
 public class ProjectileAirDot : Projectile {
 
 	public GameObject dotDmgObjSrc;
+	public float damage = 10f;
 	public float durationTime = 3f;
 
 	/// <summary>
@@ -33,6 +35,7 @@ public class ProjectileAirDot : Projectile {
 				obj.transform.localScale = Vector3.one;
 				AirDotObj comp = obj.GetComponent<AirDotObj>();
 				if(comp != null){
+					comp.damage = damage;
 					comp.ReserveDestroy(durationTime);
 				}
 			}

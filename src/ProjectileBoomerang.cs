@@ -26,8 +26,7 @@ public class ProjectileBoomerang : Projectile {
 		// Speed resets to 5 after base.OnEnable on every reuse.
 		speedPerSec = 5f;
 		modelTrans.localRotation = Quaternion.identity;
-		// Started here and again in FireBefore, so two copies run after firing and the
-		// acceleration and turning apply twice per frame.
+		// Started again in FireBefore, which stops this copy first, so one copy runs after firing.
 		StartCoroutine("UpdateCoroutine");
 		StartCoroutine("FixedUpdateCoroutine");
 	}
@@ -50,7 +49,7 @@ public class ProjectileBoomerang : Projectile {
 				continue;
 			}
 
-			// Speed rises by 2 units per second for each running copy.
+			// Speed rises by 2 units per second.
 			speedPerSec += Time.deltaTime * 2 ;
 			transform.Rotate(0f, 0f, 75f * Time.deltaTime);
 			// The heading follows the turned transform, so the path curves.
@@ -77,6 +76,7 @@ public class ProjectileBoomerang : Projectile {
 	}
 
 	protected override void FireBefore(){
+		StopCoroutine("UpdateCoroutine");
 		StartCoroutine("UpdateCoroutine");
 		transform.DOScale(1f, 3f);
 	}

@@ -22,7 +22,7 @@ public class ProjectileGuide : Projectile {
 				if(targetPos != Vector3.zero){
 					// Turns toward the target at a rate of 4 times deltaTime per frame; lerping
 					// the direction keeps the turn gradual.
-					fireDir = Vector3.Lerp(fireDir, targetPos.normalized, Time.deltaTime*4);
+					fireDir = Vector3.Lerp(fireDir, targetPos.normalized, Time.deltaTime*4).normalized;
 					transform.up = fireDir;
 				}
 			}

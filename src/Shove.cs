@@ -69,6 +69,7 @@ public class Shove : PlanetObject {
 		fireTrans.localPosition = new Vector3(0, 0.54f, 0);
 		loopBarTrans.DOKill();
 		loopBarTrans.localScale = Vector3.one;
+		plateCol.enabled = false;
 
 		StopCoroutine("CoolTimeCorou");
 		StartCoroutine("CoolTimeCorou");
@@ -79,6 +80,7 @@ public class Shove : PlanetObject {
 		fireTrans.localPosition = new Vector3(0, 0.54f, 0);
 		loopBarTrans.DOKill();
 		loopBarTrans.localScale = Vector3.one;
+		plateCol.enabled = false;
 		StopCoroutine("CoolTimeCorou");
 	}
 

@@ -63,6 +63,7 @@ public class Smite : PlanetObject
         enemySet.Clear();
 
         chargeParticle.SetActive(true );
+        chargeCompleteParticle.SetActive(false);
         shootParticle.SetActive(false);
         laserObj.SetActive(false);
         if (laserEndObj)
@@ -83,6 +84,7 @@ public class Smite : PlanetObject
             shootParticle.SetActive(false);
         }
         chargeParticle.SetActive(true);
+        chargeCompleteParticle.SetActive(false);
         if (laserEndObj)
         {
             laserEndObj.SetActive(false);

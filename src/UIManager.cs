@@ -1419,6 +1419,7 @@ public class UIManager : MonoBehaviour
         });
 
         IsPreviewOn = false;
+        backAction = QuitASK;
 
         GameManager.Instance.AutoRotateOff();
 
@@ -2127,6 +2128,7 @@ public class UIManager : MonoBehaviour
             MoPubAdManager.Instance.HideBanner();
         }
         IsPreviewOn = false;
+        backAction = QuitASK;
 
         GameManager.Instance.AutoRotateOff();
 

@@ -129,6 +129,8 @@ public class PlayTests
         Assert.True(game.Shows("mainObj/firstClearPopup"));
         Assert.False(game.Shows("Canvas/mainGameObj"));
         Assert.False(game.Shows("Canvas/scoreSceneObj"));
+        game.Do("back", "dialog yes");
+        Assert.Equal(1f, Time.timeScale);
         game.Do("press UIManager.FirstClearPopupClose", "wait 1", "press UIManager.MainToOnceDepth", "wait 1");
         Assert.True(game.Shows("selectModeObj/infinityModeBtnObj"));
         Assert.True(game.Shows("selectModeObj/normalModeText", "TIMEATTACK"));
@@ -207,6 +209,8 @@ public class PlayTests
         Assert.Equal(Vector3.zero, planet.position);
         game.Do("wait 3");
         Assert.Empty(Enemies());
+        game.Do("back", "dialog no");
+        Assert.True(game.Runner.Ended);
         Assert.Empty(Engine.Errors);
     }
 

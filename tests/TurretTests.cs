@@ -104,14 +104,13 @@ public class TurretTests
     [Fact]
     public void DamageRateAndTimesFollowTheLevel()
     {
-        // Level 5: the numbers that pop up on the enemies are each turret's formula (the air dot's
-        // field keeps its own 15).
+        // Level 5: the numbers that pop up on the enemies are each turret's formula.
         var groups = new[]
         {
-            new Dictionary<ETURRET, string> { { ETURRET.NORMAL_SINGLE, "14" }, { ETURRET.NORMAL_MULTIPLE, "7" }, { ETURRET.LASER, "18" },
+            new Dictionary<ETURRET, string> { { ETURRET.NORMAL_SINGLE, "14" }, { ETURRET.AIRDOT, "50" }, { ETURRET.LASER, "18" },
                 { ETURRET.SHOVE, "30" }, { ETURRET.GUIDED_SINGLE, "60" }, { ETURRET.SMITE, "500" }, { ETURRET.MINE, "440" }, { ETURRET.FLAMETHROWER, "80" } },
             new Dictionary<ETURRET, string> { { ETURRET.SPLASH, "18" }, { ETURRET.Y, "10" }, { ETURRET.PERCENT, "9" }, { ETURRET.AIREXPLOSION, "50" },
-                { ETURRET.ROTATELASER, "380" }, { ETURRET.BOOMERANG, "240" }, { ETURRET.FIREWORK, "330" }, { ETURRET.AIRDOT, "15" } },
+                { ETURRET.ROTATELASER, "380" }, { ETURRET.BOOMERANG, "240" }, { ETURRET.FIREWORK, "330" }, { ETURRET.NORMAL_MULTIPLE, "7" } },
         };
         foreach (var group in groups)
         {
@@ -247,6 +246,11 @@ public class TurretTests
         }));
         game.Do("wait 0.37");
         Assert.Equal(before[hit] + 1.5f, hit.transform.position.magnitude, 3);
+        // The game ending while the plate is out puts the plate back with its collider off.
+        var shove = (Shove)GameManager.Instance.myPlanet.planetList[0];
+        Assert.True(Until(game, 3f, () => shove.plateCol.enabled));
+        Engine.Send(GameManager.Instance.myPlanet, "Die");
+        Assert.False(shove.plateCol.enabled);
 
         // The shockwave (every 8 s at level 15) throws every enemy within its reach to 11 from its centre.
         game = Play(15, ETURRET.AIRBOMB);
@@ -293,6 +297,17 @@ public class TurretTests
         Blocker("Enemy");
         game.Wait(0.2f);
         Assert.False(shots[0].activeSelf);
+
+        // A timed shot put back early and fired again keeps to its new timer, not the old one.
+        Assert.True(ObjectPoolManager.TryGetNextObject("ProjectileAirDot", Vector3.zero, Quaternion.identity, out GameObject dot));
+        dot.GetComponent<ProjectileAirDot>().Fire(Vector3.up, 0.5f);
+        game.Wait(0.3f);
+        dot.SetActive(false);
+        Assert.True(ObjectPoolManager.TryGetNextObject("ProjectileAirDot", Vector3.zero, Quaternion.identity, out GameObject again));
+        Assert.Same(dot, again);
+        dot.GetComponent<ProjectileAirDot>().Fire(Vector3.up, 0.5f);
+        game.Wait(0.3f);
+        Assert.True(dot.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 

@@ -58,7 +58,7 @@ public class UpgradeTests
     [Fact]
     public void PreviewShowsTheTappedTurretFiringAndBackClosesIt()
     {
-        var game = new TestGame(prepare: (ref MySaveData d) => { d.moon_IsHave = true; d.laser_IsHave = true; d.laser_Level = 3; });
+        var game = new TestGame(prepare: (ref MySaveData d) => { d.moon_IsHave = true; d.laser_IsHave = true; d.laser_Level = 3; d.guideSingle_IsHave = true; });
         game.Do(toUpgrade);
         Assert.True(game.Shows("moonInfo/levelText", "Lv. 1") && game.Shows("moonInfo/subText", "30"));
         game.Do("press ScrollObject#3.OnClickPreview", "wait 2");
@@ -69,6 +69,13 @@ public class UpgradeTests
         Assert.False(game.Shows("moonInfo/levelText"));
         Assert.True(preview.turretList.Single(t => t.gameObject.activeInHierarchy).myTurretType == ETURRET.LASER);
         Assert.True(dummy.hp < dummy.maxHp);
+
+        // An upgrade while the guided missile is held at the fire point puts that missile back in its pool.
+        int guided = Enumerable.Range(0, Scene.TurretSources.Count).First(n => (ETURRET)Scene.GetField(Runner.Find("ScrollObject#" + n), "myTurretType") == ETURRET.GUIDED_SINGLE);
+        game.Do($"press ScrollObject#{guided}.OnClickPreview", "wait 1.3");
+        GameObject held = Engine.Objects().Single(o => o.activeInHierarchy && o.GetComponent<ProjectileGuide>() != null);
+        game.Do($"press ScrollObject#{guided}.OnClickBuy", "wait 0.3");
+        Assert.False(held.activeSelf);
 
         game.Do("back", "wait 1");
         Assert.Equal(0f, Camera.main.transform.position.x, 3);
