@@ -18,7 +18,7 @@ public class ALLKILLTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.allKill_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.allKill_Level - 1;
 		totalTime = 0f;
 		if (UIManager.Instance.IsPreviewOn) {
 			// The preview uses a 5 s cycle and normal play uses 30 s; the 45 s field default is

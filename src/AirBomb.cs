@@ -27,9 +27,9 @@ public class AirBomb : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.airbomb_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.airbomb_Level - 1;
 		// Damage grows by 2 per level: level 1 gives 10 and level 6 gives 20.
-		damage = 10 + lv * 2;
+		damage = 10 + level * 2;
 		if (iHaveBuff) {
 			// The buff bonus is 30% plus 5% per buff level above 1; at buff level 3 that is 40%,
 			// so 20 damage becomes 28.
@@ -38,7 +38,7 @@ public class AirBomb : PlanetObject {
 		}
 		// The cooldown falls by 0.5 s per level, from 15 s down to a floor of 8 s, which is
 		// reached at level 15.
-		fireCoolTime = Mathf.Max (15f - lv * 0.5f, 8);
+		fireCoolTime = Mathf.Max (15f - level * 0.5f, 8);
 		StopCoroutine ("FireCoroutine");
 		StartCoroutine ("FireCoroutine");
 		totalTime = 0f;

@@ -27,15 +27,15 @@ public class AirDotTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.airDot_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.airDot_Level - 1;
 		// Damage is 10 plus 10 per level, with the same buff bonus as the other turrets.
-		damage = 10 + lv * 10;
+		damage = 10 + level * 10;
 		if (iHaveBuff) {
 			float percent = (30 + ((int)PlayerInfo.Instance.myData.buff_Level - 1) * 5) / 100f;
 			damage = damage + (damage * percent);
 		}
 		// The zone lasts 3 s plus 0.2 s per level, capped at 6 s, which is reached at level 16.
-		durationTime = Mathf.Min (3 + lv * 0.2f, 6);
+		durationTime = Mathf.Min (3 + level * 0.2f, 6);
 		StopCoroutine ("FireCoroutine");
 		StartCoroutine ("FireCoroutine");
 	}

@@ -24,15 +24,15 @@ public class AirExploTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.airExplo_Level - 1;
-		damage = 10 + lv * 10;
+		int level = (int)PlayerInfo.Instance.myData.airExplo_Level - 1;
+		damage = 10 + level * 10;
 		if (iHaveBuff) {
 			float percent = (30 + ((int)PlayerInfo.Instance.myData.buff_Level - 1) * 5) / 100f;
 			damage = damage + (damage * percent);
 		}
 		// The fire rate is 1 shot per second plus 0.1 per level, capped at 2; at level 6 that is
 		// 1.5 per second, about one shot every 0.67 s.
-		SetFirePerSec (Mathf.Min (1f + lv * 0.1f, 2));
+		SetFirePerSec (Mathf.Min (1f + level * 0.1f, 2));
 		StopCoroutine ("FireCoroutine");
 		StartCoroutine ("FireCoroutine");
 	}

@@ -39,10 +39,10 @@ public class BoomerangTurret : PlanetObject {
 			projectileTransParent = null;
 		}
 		
-		int lv = (int)PlayerInfo.Instance.myData.pendulum_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.pendulum_Level - 1;
 		// Damage is 60 plus 45 per level from pendulum_Level; at level 3 that is 150 before the
 		// buff bonus.
-		damage = 60 + lv * 45;
+		damage = 60 + level * 45;
 		if (iHaveBuff) {
 			float percent = (30 + ((int)PlayerInfo.Instance.myData.buff_Level - 1) * 5) / 100f;
 			damage = damage + (damage * percent);
@@ -94,8 +94,8 @@ public class BoomerangTurret : PlanetObject {
 			ProjectileBoomerang proj = newObj.GetComponent<ProjectileBoomerang> ();
 			projectileTrans = newObj.transform;
 			projectileTrans.localScale = Vector3.one * 0.2f;
-			Attack comp = newObj.GetComponent<Attack> ();
-			comp.damage = damage;
+			Attack attack = newObj.GetComponent<Attack> ();
+			attack.damage = damage;
 			AudioManager.Instance.PlaySFX ("turret_missile_shoot");
 			proj.Fire (proj.transform.up);
 		}

@@ -22,10 +22,10 @@ public class CrowdControl : PlanetObject {
 		StopCoroutine ("CoolTimeCorou");
 		StartCoroutine ("CoolTimeCorou");
 
-		int lv = (int)PlayerInfo.Instance.myData.crowdControl_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.crowdControl_Level - 1;
 		// The pulse cooldown falls by 0.125 s per level, from 6 s down to a floor of 2.5 s, which
 		// is reached at level 29.
-		coolTime = Mathf.Max (6f - lv * 0.125f, 2.5f);
+		coolTime = Mathf.Max (6f - level * 0.125f, 2.5f);
 		if (UIManager.Instance.IsPreviewOn) {
 			// totalTime is set after the coroutine starts, but the coroutine first reads it on its
 			// next frame, so in preview the first pulse fires about 1 s after start.

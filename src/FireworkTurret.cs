@@ -21,9 +21,9 @@ public class FireworkTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.firework_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.firework_Level - 1;
 		// 90 at level 1 and 60 more per level, as the preview shows.
-		damage = 90 + lv * 60;
+		damage = 90 + level * 60;
 		if (iHaveBuff) {
 			float percent = (30 + ((int)PlayerInfo.Instance.myData.buff_Level - 1) * 5) / 100f;
 			damage = damage + (damage * percent);

@@ -21,9 +21,9 @@ public class FlameTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.flame_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.flame_Level - 1;
 		// 40 at level 1 and 10 more per level, as the preview shows.
-		damage = 40 + lv * 10;
+		damage = 40 + level * 10;
 		if (iHaveBuff) {
 			float percent = (30 + ((int)PlayerInfo.Instance.myData.buff_Level - 1) * 5) / 100f;
 			damage = damage + (damage * percent);

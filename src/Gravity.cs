@@ -55,21 +55,21 @@ public class Gravity : MonoBehaviour {
 			// The timer is set to zero rather than reduced, so the pull happens about once per
 			// second and any overshoot is dropped.
 			totalTime = 0f;
-			foreach (var item in enemyList) {
+			foreach (var enemy in enemyList) {
 				//中心に引き寄せられる
-				if (item != null && !item.isDie) {
-					Vector3 tShoveDir = this.transform.position - item.transform.position;
-					item.Shove (tShoveDir.normalized, tShoveDir.magnitude, 0f);
+				if (enemy != null && !enemy.isDie) {
+					Vector3 tShoveDir = this.transform.position - enemy.transform.position;
+					enemy.Shove (tShoveDir.normalized, tShoveDir.magnitude, 0f);
 				}
 			}
 		}
 	}
 
 	void RetargetEnemies () {
-		foreach (var item in enemyList) {
-			if (item != null && !item.isDie) {
+		foreach (var enemy in enemyList) {
+			if (enemy != null && !enemy.isDie) {
 				// Surviving enemies are aimed back at the planet after the pull.
-				item.targetTrans = GameManager.Instance.myPlanet.transform;
+				enemy.targetTrans = GameManager.Instance.myPlanet.transform;
 			}
 		}
 	}

@@ -23,9 +23,9 @@ public class GravityTurret : PlanetObject {
 	}
 
 	public override void FireStart () {
-		int lv = (int)PlayerInfo.Instance.myData.gravity_Level - 1;
+		int level = (int)PlayerInfo.Instance.myData.gravity_Level - 1;
 		// The field lasts 4 s plus 0.25 s per level, capped at 10 s, as the preview shows.
-		durationTime = Mathf.Min (4 + lv * 0.25f, 10);
+		durationTime = Mathf.Min (4 + level * 0.25f, 10);
 		StopCoroutine ("FireCoroutine");
 		StartCoroutine ("FireCoroutine");
 	}

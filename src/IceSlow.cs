@@ -47,8 +47,8 @@ public class IceSlow : MonoBehaviour {
 	void Disppear () {
 		// Every enemy still inside gets its speed back before the zone fades, since no exit event
 		// will arrive for them.
-		foreach (Enemy item in enemySet) {
-			item.SlowOff ();
+		foreach (Enemy enemy in enemySet) {
+			enemy.SlowOff ();
 		}
 		// The object is removed from the destroy list right away, but is only destroyed after the
 		// 0.6 s fade.

@@ -76,7 +76,7 @@ public class IceSlowTurret : PlanetObject {
 
 		// With no prefab assigned the timer keeps running but nothing is spawned.
 		if (iceRoadSrc != null) {
-			instanceObj = Instantiate(iceRoadSrc, myFireTrans.position, myFireTrans.rotation) as GameObject;
+			instanceObj = Instantiate(iceRoadSrc, myFireTrans.position, myFireTrans.rotation);
 			AudioManager.Instance.PlaySFX("turret_shoot_ice");
 
 			if (instanceObj != null) {

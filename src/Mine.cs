@@ -67,11 +67,11 @@ public class Mine : MonoBehaviour {
 		// collider hit.
 		AudioManager.Instance.PlaySFX("mine_explosion");
 		if(mineExplosionObj != null){
-			GameObject obj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				Attack comp = obj.GetComponent<Attack>();
-				comp.damage = damage;
-				obj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
+			GameObject explosionObj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity);
+			if(explosionObj != null){
+				Attack attack = explosionObj.GetComponent<Attack>();
+				attack.damage = damage;
+				explosionObj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
 			}
 		}
 

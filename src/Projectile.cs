@@ -58,12 +58,12 @@ public class Projectile : MonoBehaviour {
 		Camera camera = Camera.main;
 
 		while(true){
-			Vector3 p = camera.WorldToScreenPoint(transform.position);
+			Vector3 screenPos = camera.WorldToScreenPoint(transform.position);
 			// Deactivates once more than 100 pixels outside any screen edge.
-			if( p.x < -100f ||
-					p.y < -100f ||
-					p.x > camera.pixelWidth + 100 ||
-					p.y > camera.pixelHeight + 100){
+			if( screenPos.x < -100f ||
+					screenPos.y < -100f ||
+					screenPos.x > camera.pixelWidth + 100 ||
+					screenPos.y > camera.pixelHeight + 100){
 				Disable();
 				yield break;
 			}
@@ -78,7 +78,7 @@ public class Projectile : MonoBehaviour {
 
 	public virtual void OnTriggerEnter2D(Collider2D col) {
 		if(isHitParticleOn == true && destroyExplosionSrc != null){
-			GameObject obj = GameObject.Instantiate(destroyExplosionSrc, transform.position, Quaternion.identity) as GameObject;
+			GameObject obj = GameObject.Instantiate(destroyExplosionSrc, transform.position, Quaternion.identity);
 		}
 		gameObject.SetActive(false);
 	}

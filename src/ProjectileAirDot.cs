@@ -30,13 +30,13 @@ public class ProjectileAirDot : Projectile {
 
 	private void ActiveDotDamage(){
 		if(dotDmgObjSrc != null){
-			GameObject obj = GameObject.Instantiate(dotDmgObjSrc, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				obj.transform.localScale = Vector3.one;
-				AirDotObj comp = obj.GetComponent<AirDotObj>();
-				if(comp != null){
-					comp.damage = damage;
-					comp.ReserveDestroy(durationTime);
+			GameObject dotDmgObj = GameObject.Instantiate(dotDmgObjSrc, transform.position, Quaternion.identity);
+			if(dotDmgObj != null){
+				dotDmgObj.transform.localScale = Vector3.one;
+				AirDotObj airDotObj = dotDmgObj.GetComponent<AirDotObj>();
+				if(airDotObj != null){
+					airDotObj.damage = damage;
+					airDotObj.ReserveDestroy(durationTime);
 				}
 			}
 		}

@@ -34,41 +34,41 @@ public class ProjectileFirework : Projectile {
 
 		for (int i = 0; i < 3; i++) {
 
-			GameObject obj;
+			GameObject newObj;
 			// When the pool gives no object, that piece is skipped.
-			if(ObjectPoolManager.TryGetNextObject("ProjectileFireworkSecond", transform.position, transform.rotation, out obj) == true){
+			if(ObjectPoolManager.TryGetNextObject("ProjectileFireworkSecond", transform.position, transform.rotation, out newObj) == true){
 				
-				ProjectileFireworkSecond projectile = obj.GetComponent<ProjectileFireworkSecond>(); 
+				ProjectileFireworkSecond projectile = newObj.GetComponent<ProjectileFireworkSecond>(); 
 				// The third piece keeps this projectile's own heading; the first two use the left
 				// and right markers.
-				Transform dir = transform;
+				Transform dirTrans = transform;
 
 				switch (i) {
 				case 0:
-					dir = leftTrans;
+					dirTrans = leftTrans;
 					break;
 				case 1:
-					dir = rightTrans;
+					dirTrans = rightTrans;
 					break;
 				}
 
-				obj.transform.rotation = dir.rotation;
+				newObj.transform.rotation = dirTrans.rotation;
 				if(projectile != null){
 					// Each piece flies 0.35s along its marker's up direction.
-					projectile.Fire(dir.up, 0.35f);
+					projectile.Fire(dirTrans.up, 0.35f);
 					// Damage is set after Fire and before the piece explodes 0.35s later.
 					projectile.damage = damage;
 				}
 			}
 
 		}
-		GameObject exploObj = GameObject.Instantiate(exploObjSrc, transform.position, Quaternion.identity) as GameObject;
+		GameObject exploObj = GameObject.Instantiate(exploObjSrc, transform.position, Quaternion.identity);
 		if(exploObj != null){
 
 			exploObj.transform.localScale = Vector3.one * 2.5f;
-			Attack comp = exploObj.GetComponent<Attack>();
-				if(comp != null){
-					comp.damage = damage;
+			Attack attack = exploObj.GetComponent<Attack>();
+				if(attack != null){
+					attack.damage = damage;
 				}
 		}
 		if(gameObject.activeSelf == true){

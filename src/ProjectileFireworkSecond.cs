@@ -26,12 +26,12 @@ public class ProjectileFireworkSecond : Projectile {
 	private void ActiveExplosion(){
 		if(exploObjSrc != null){
 
-			GameObject obj = GameObject.Instantiate(exploObjSrc, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				obj.transform.localScale = Vector3.one * 1.5f;
-				Attack comp = obj.GetComponent<Attack>();
-				if(comp != null){
-					comp.damage = damage;
+			GameObject exploObj = GameObject.Instantiate(exploObjSrc, transform.position, Quaternion.identity);
+			if(exploObj != null){
+				exploObj.transform.localScale = Vector3.one * 1.5f;
+				Attack attack = exploObj.GetComponent<Attack>();
+				if(attack != null){
+					attack.damage = damage;
 				}
 			}
 		}

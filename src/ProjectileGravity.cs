@@ -25,14 +25,14 @@ public class ProjectileGravity : Projectile {
 	private void ActiveGravity(){
 		if(gravityObjSrc != null){
 
-			GameObject obj = GameObject.Instantiate(gravityObjSrc, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				obj.transform.localScale = Vector3.one;
+			GameObject gravityObj = GameObject.Instantiate(gravityObjSrc, transform.position, Quaternion.identity);
+			if(gravityObj != null){
+				gravityObj.transform.localScale = Vector3.one;
 			}
-			// Reads obj before its null result is checked.
-			Gravity comp = obj.GetComponent<Gravity>();
-			if(comp != null){
-				comp.ReserveDestroy(durationTime);
+			// Reads gravityObj before its null result is checked.
+			Gravity gravity = gravityObj.GetComponent<Gravity>();
+			if(gravity != null){
+				gravity.ReserveDestroy(durationTime);
 			}
 		}
 

@@ -15,11 +15,11 @@ public class ProjectileSplash : Projectile {
 
 	public override void OnTriggerEnter2D(Collider2D col) {
 		if(splashObjSrc != null){
-			GameObject obj = GameObject.Instantiate(splashObjSrc, transform.position, Quaternion.identity) as GameObject;
-			obj.transform.localScale = Vector3.one;
+			GameObject splashObj = GameObject.Instantiate(splashObjSrc, transform.position, Quaternion.identity);
+			splashObj.transform.localScale = Vector3.one;
 			// The splash prefab must carry Attack; damage is set here.
-			Attack comp = obj.GetComponent<Attack>();
-			comp.damage = damage;
+			Attack attack = splashObj.GetComponent<Attack>();
+			attack.damage = damage;
 		}
 
 		base.OnTriggerEnter2D(col);

@@ -46,8 +46,8 @@ public class Smite : PlanetObject
     {
 
         // Levels start at 1, so level 1 gives 100 damage and level 3 gives 300.
-        int tempLevel = (int)PlayerInfo.Instance.myData.smite_Level - 1;
-        damage = 100 + (tempLevel * 100);
+        int level = (int)PlayerInfo.Instance.myData.smite_Level - 1;
+        damage = 100 + (level * 100);
 
         if (iHaveBuff)
         {

@@ -48,9 +48,9 @@ public class SplashTurret : PlanetObject
     public override void FireStart()
 
     {
-        int tempLevel = (int)PlayerInfo.Instance.myData.splash_Level - 1;
+        int level = (int)PlayerInfo.Instance.myData.splash_Level - 1;
         // Level 1 gives 10 damage, each further level adds 2, so level 4 gives 16.
-        damage = 10 + (tempLevel * 2);
+        damage = 10 + (level * 2);
 
         if(iHaveBuff)
         {
@@ -92,18 +92,18 @@ public class SplashTurret : PlanetObject
     void Fire()
 
     {
-        GameObject projectileSplash;
+        GameObject newObj;
 
         // Nothing fires, and no sound plays, when the pool has no free projectile.
-        if (ObjectPoolManager.TryGetNextObject("ProjectileSplash", myFireTrans.position, myFireTrans.rotation, out projectileSplash))
+        if (ObjectPoolManager.TryGetNextObject("ProjectileSplash", myFireTrans.position, myFireTrans.rotation, out newObj))
         {
 
             AudioManager.Instance.PlaySFX("turret_missile_shoot");
-            ProjectileSplash ps = projectileSplash.GetComponent<ProjectileSplash>();
-            if (ps)
+            ProjectileSplash projectile = newObj.GetComponent<ProjectileSplash>();
+            if (projectile)
             {
-                ps.Fire(myFireTrans.up);
-                ps.damage = damage;
+                projectile.Fire(myFireTrans.up);
+                projectile.damage = damage;
             }
 
         }

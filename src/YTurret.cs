@@ -44,9 +44,9 @@ public class YTurret : PlanetObject
     public override void FireStart()
 
     {
-        int tempLevel = (int)PlayerInfo.Instance.myData.y_Level - 1;
+        int level = (int)PlayerInfo.Instance.myData.y_Level - 1;
         // Level 1 gives 5 damage, each further level adds 1.3, so level 11 gives 18.
-        damage =  5 + ( tempLevel * 1.3f);
+        damage =  5 + ( level * 1.3f);
 
         if (iHaveBuff)
         {
@@ -58,7 +58,7 @@ public class YTurret : PlanetObject
 
 
         // Fire rate grows 0.03 per level from 2 and is capped at 4, reached at level 68.
-        firePerSec = Mathf.Min( 2 + (tempLevel *0.03f) , 4);
+        firePerSec = Mathf.Min( 2 + (level *0.03f) , 4);
 
         SetFirePerSec(firePerSec);
 
@@ -93,24 +93,24 @@ public class YTurret : PlanetObject
     void Fire()
 
     {
-        GameObject projectile;
+        GameObject newObj;
 
         // Every muzzle fires on each tick, and each one that gets a pooled projectile plays its
         // own sound.
-        foreach (Transform t in myFireTrans)
+        foreach (Transform trans in myFireTrans)
         {
 
-            if (ObjectPoolManager.TryGetNextObject("Projectile", t.position, t.rotation, out projectile))
+            if (ObjectPoolManager.TryGetNextObject("Projectile", trans.position, trans.rotation, out newObj))
             {
                 AudioManager.Instance.PlaySFX("turret_missile_shoot");
-                Projectile p = projectile.GetComponent<Projectile>();
-                if (p)
+                Projectile projectile = newObj.GetComponent<Projectile>();
+                if (projectile)
                 {
-                    p.Fire(t.up);
+                    projectile.Fire(trans.up);
 
                 }
-                Attack at =  projectile.GetComponent<Attack>();
-                at.damage = damage;
+                Attack attack =  newObj.GetComponent<Attack>();
+                attack.damage = damage;
             }
         }
     }
