@@ -111,9 +111,9 @@ public class Enemy : MonoBehaviour {
 	/// The mine is thrown 2 units on toward the planet (EnemyMine.Fire).
 	/// </summary>
 	private void LayMine (Vector3 dir) {
-		GameObject obj = EnemySpawnManager.Instance.GetObject (mineSrc, transform.position);
-		EnemyMine mine = obj.GetComponent<EnemyMine> ();
-		obj.transform.localScale = Vector3.one * mine.targetScale;
+		GameObject mineObj = EnemySpawnManager.Instance.GetObject (mineSrc, transform.position);
+		EnemyMine mine = mineObj.GetComponent<EnemyMine> ();
+		mineObj.transform.localScale = Vector3.one * mine.targetScale;
 		AudioManager.Instance.PlaySFX ("mine_deploy");
 		mine.Fire (dir);
 	}

@@ -75,8 +75,7 @@ public class EnemyMine : MonoBehaviour {
 
 			totalTime += Time.deltaTime;
 			float ratio = (totalTime - 0) / (duration - 0);
-			float speed = 1 + (ratio * 10);
-			anim.speed = speed;
+			anim.speed = 1 + (ratio * 10);
 			if (ratio >= 1.0f){
 				break;
 			}
@@ -87,11 +86,11 @@ public class EnemyMine : MonoBehaviour {
 		if(mineExplosionObj != null){
 			// The explosion prefab is expected to carry Attack; its damage and uniform scale are
 			// copied from this mine.
-			GameObject obj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				Attack comp = obj.GetComponent<Attack>();
-				comp.damage = damage;
-				obj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
+			GameObject explosionObj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity);
+			if(explosionObj != null){
+				Attack attack = explosionObj.GetComponent<Attack>();
+				attack.damage = damage;
+				explosionObj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
 			}
 		}
 
@@ -129,11 +128,11 @@ public class EnemyMine : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D col) {
 		AudioManager.Instance.PlaySFX("mine_explosion");
 		if(mineExplosionObj != null){
-			GameObject obj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity) as GameObject;
-			if(obj != null){
-				Attack comp = obj.GetComponent<Attack>();
-				comp.damage = damage;
-				obj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
+			GameObject explosionObj = GameObject.Instantiate(mineExplosionObj, transform.position, Quaternion.identity);
+			if(explosionObj != null){
+				Attack attack = explosionObj.GetComponent<Attack>();
+				attack.damage = damage;
+				explosionObj.transform.localScale = new Vector3(exploScale, exploScale, exploScale);
 			}
 		}
 

@@ -113,8 +113,8 @@ public class EnemySpawnManager : MonoBehaviour {
 			StopCoroutine ("SpawnCorou");
 			StopCoroutine ("UniqueBossCorou");
 		}
-		foreach (var list in pools.Values) {
-			foreach (var obj in list) {
+		foreach (var pool in pools.Values) {
+			foreach (var obj in pool) {
 				obj.SetActive (false);
 			}
 		}
@@ -217,23 +217,23 @@ public class EnemySpawnManager : MonoBehaviour {
 	/// An inactive copy of src from its pool (a new one when all are busy), active at pos.
 	/// </summary>
 	public GameObject GetObject (GameObject src, Vector3 pos) {
-		List<GameObject> list;
-		if (!pools.TryGetValue (src, out list)) {
-			list = new List<GameObject> ();
-			pools.Add (src, list);
+		List<GameObject> pool;
+		if (!pools.TryGetValue (src, out pool)) {
+			pool = new List<GameObject> ();
+			pools.Add (src, pool);
 		}
 
 		GameObject obj = null;
-		foreach (var item in list) {
-			if (!item.activeSelf) {
-				obj = item;
+		foreach (var pooled in pool) {
+			if (!pooled.activeSelf) {
+				obj = pooled;
 				break;
 			}
 		}
 		if (obj == null) {
-			obj = Instantiate (src, pos, Quaternion.identity) as GameObject;
+			obj = Instantiate (src, pos, Quaternion.identity);
 			obj.transform.SetParent (transform);
-			list.Add (obj);
+			pool.Add (obj);
 		}
 
 		obj.transform.position = pos;

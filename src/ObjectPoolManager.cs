@@ -60,9 +60,9 @@ public class ObjectPoolManager : MonoBehaviour
     /// </summary>
     public void AllDisable()
     {
-        foreach (KeyValuePair<string, EZObjectPools.EZObjectPool> item in objectPoolTable)
+        foreach (KeyValuePair<string, EZObjectPools.EZObjectPool> entry in objectPoolTable)
         {
-            item.Value.AllInActive();
+            entry.Value.AllInActive();
         }
     }
 }

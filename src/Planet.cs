@@ -500,8 +500,8 @@ public class Planet : MonoBehaviour {
             case ETURRET.SHOVE:
                 if(shoveSrc != null) {
                     InstantiateObj = Instantiate(shoveSrc, weaponTrans);
-                    PlanetObject splashPlObj = InstantiateObj.GetComponent<PlanetObject>();
-                    planetList.Insert(index, splashPlObj);
+                    PlanetObject shovePlObj = InstantiateObj.GetComponent<PlanetObject>();
+                    planetList.Insert(index, shovePlObj);
                 }
                 break;
             case ETURRET.SPLASH:
@@ -528,8 +528,8 @@ public class Planet : MonoBehaviour {
             case ETURRET.GUIDED_MULTIPLE:
                 if (guideMultipleSrc != null) {
                     InstantiateObj = Instantiate(guideMultipleSrc, weaponTrans);
-                    PlanetObject crowdControlPlObj = InstantiateObj.GetComponent<PlanetObject>();
-                    planetList.Insert(index, crowdControlPlObj);
+                    PlanetObject guideMultiplePlObj = InstantiateObj.GetComponent<PlanetObject>();
+                    planetList.Insert(index, guideMultiplePlObj);
                 }
                 break;
             case ETURRET.CROWDCONTROL:

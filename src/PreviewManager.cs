@@ -64,18 +64,18 @@ public class PreviewManager : MonoBehaviour
             previewEnemy.gameObject.SetActive(true);
         }
 
-        foreach (var item in turretList)
+        foreach (var turret in turretList)
         {
             // On the first call the loop must visit every turret so all the others get hidden,
             // which is why it only breaks early after the first call.
             if (isFirst)
             {
-                item.CustomizeModeOff();
+                turret.CustomizeModeOff();
             }
 
-            if (turretType == item.myTurretType)
+            if (turretType == turret.myTurretType)
             {
-                if (nowOpenTurret == item)
+                if (nowOpenTurret == turret)
                 {
                     EnemyMoveType(turretType);
                     nowOpenTurret.FireStop();
@@ -85,8 +85,8 @@ public class PreviewManager : MonoBehaviour
                 }
 
                 prevOpenTurret = nowOpenTurret;
-                nowOpenTurret = item;
-                selectedTurretType = item.myTurretType;
+                nowOpenTurret = turret;
+                selectedTurretType = turret.myTurretType;
                 if (nowOpenTurret != null)
                 {
                     AudioManager.Instance.PlaySFX("ui_preview_on");
@@ -117,7 +117,7 @@ public class PreviewManager : MonoBehaviour
 
             if (isFirst)
             {
-                item.gameObject.SetActive(false);
+                turret.gameObject.SetActive(false);
             }
         }
 
@@ -137,17 +137,17 @@ public class PreviewManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the level label and the stat name, colour and value. num becomes the level minus one,
+    /// Sets the level label and the stat name, colour and value. level becomes the level minus one,
     /// so level 1 shows each formula's base value. Level 99 is shown as "Lv. Max".
     /// </summary>
     private void TurretInfo(PlanetObject turrObj)
     {
-        int num = 1;
+        int level = 1;
         if (turrObj != null)
         {
-            num = PlayerInfo.Instance.GetMyTurretLevel(turrObj.myTurretType);
-            levelText.text = ((num != 99) ? ("Lv. " + num) : "Lv. Max");
-            num--;
+            level = PlayerInfo.Instance.GetMyTurretLevel(turrObj.myTurretType);
+            levelText.text = ((level != 99) ? ("Lv. " + level) : "Lv. Max");
+            level--;
         }
 
         StringBuilder stringBuilder = new StringBuilder();
@@ -177,120 +177,120 @@ public class PreviewManager : MonoBehaviour
                 break;
         }
 
-        float num2 = 0f;
+        float statValue = 0f;
         switch (turrObj.myTurretType)
         {
             case ETURRET.AIRBOMB:
                 // Cooldown drops 0.5 per level down to 8, e.g. level 5 gives 15 - 4 * 0.5 = 13.0.
-                num2 = Mathf.Max(15f - (float)num * 0.5f, 8f);
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = Mathf.Max(15f - level * 0.5f, 8f);
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.AIRDOT:
-                num2 = Mathf.Min(3f + (float)num * 0.2f, 6f);
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = Mathf.Min(3f + level * 0.2f, 6f);
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.AIREXPLOSION:
-                num2 = 10 + num * 10;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level * 10;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.ALLKILL:
-                num2 = 30f;
-                stringBuilder.Append((int)num2);
+                statValue = 30f;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.CROWDCONTROL:
                 // Drops 0.125 per level down to 2.5; F3 keeps the eighths exact, e.g. level 3
                 // gives 5.750.
-                num2 = Mathf.Max(6f - (float)num * 0.125f, 2.5f);
-                stringBuilder.Append(num2.ToString("F3"));
+                statValue = Mathf.Max(6f - level * 0.125f, 2.5f);
+                stringBuilder.Append(statValue.ToString("F3"));
                 break;
             case ETURRET.DRILL:
-                num2 = 10 + num * 10;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level * 10;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.FLYTRAP:
                 // Rises 0.125 per level up to 3, e.g. level 2 gives 1.125.
-                num2 = Mathf.Min(1f + (float)num * 0.125f, 3f);
-                stringBuilder.Append(num2.ToString("F3"));
+                statValue = Mathf.Min(1f + level * 0.125f, 3f);
+                stringBuilder.Append(statValue.ToString("F3"));
                 break;
             case ETURRET.GRAVITY:
-                num2 = Mathf.Min(4f + (float)num * 0.25f, 10f);
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = Mathf.Min(4f + level * 0.25f, 10f);
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.GUIDED_MULTIPLE:
                 // Half a unit per level with no cap, e.g. level 4 gives 2 + 3 / 2 = 3.5.
-                num2 = 2f + (float)num * 1f / 2f;
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = 2f + level * 1f / 2f;
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.GUIDED_SINGLE:
-                num2 = 20 + num * 10;
-                stringBuilder.Append((int)num2);
+                statValue = 20 + level * 10;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.ICEROAD:
                 // Drops 0.1 per level down to 1.2, reached at level 19.
-                num2 = Mathf.Max(3f - (float)num * 0.1f, 1.2f);
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = Mathf.Max(3f - level * 0.1f, 1.2f);
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.LASER:
-                num2 = 10 + num * 2;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level * 2;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.NORMAL_MULTIPLE:
-                num2 = 3 + num;
-                stringBuilder.Append((int)num2);
+                statValue = 3 + level;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.NORMAL_SINGLE:
-                num2 = 10 + num;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.PASS:
-                num2 = 70 + num * 70;
-                stringBuilder.Append((int)num2);
+                statValue = 70 + level * 70;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.PERCENT:
-                num2 = 5 + num;
-                stringBuilder.Append((int)num2);
+                statValue = 5 + level;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.SHOVE:
-                num2 = 10 + num * 5;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level * 5;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.SMITE:
-                num2 = 100 + num * 100;
-                stringBuilder.Append((int)num2);
+                statValue = 100 + level * 100;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.SPLASH:
-                num2 = 10 + num * 2;
-                stringBuilder.Append((int)num2);
+                statValue = 10 + level * 2;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.Y:
-                num2 = 5f + (float)num * 1.3f;
-                stringBuilder.Append(num2.ToString("F1"));
+                statValue = 5f + level * 1.3f;
+                stringBuilder.Append(statValue.ToString("F1"));
                 break;
             case ETURRET.FLAMETHROWER:
-                num2 = 40f + (float)num * 10f;
-                stringBuilder.Append((int)num2);
+                statValue = 40f + level * 10f;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.MINE:
-                num2 = 120 + num * 80;
-                stringBuilder.Append((int)num2);
+                statValue = 120 + level * 80;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.ROTATELASER:
-                num2 = 80 + num * 75;
-                stringBuilder.Append((int)num2);
+                statValue = 80 + level * 75;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.BOOMERANG:
-                num2 = 60 + num * 45;
-                stringBuilder.Append((int)num2);
+                statValue = 60 + level * 45;
+                stringBuilder.Append((int)statValue);
                 break;
             case ETURRET.BUFF:
                 // Shown as a percentage, e.g. level 3 gives "40% UP".
-                num2 = 30 + num * 5;
-                stringBuilder.Append((int)num2);
+                statValue = 30 + level * 5;
+                stringBuilder.Append((int)statValue);
                 stringBuilder.Append("% UP");
                 break;
             case ETURRET.FIREWORK:
-                num2 = 90 + num * 60;
-                stringBuilder.Append((int)num2);
+                statValue = 90 + level * 60;
+                stringBuilder.Append((int)statValue);
                 break;
         }
 
@@ -340,7 +340,7 @@ public class PreviewManager : MonoBehaviour
             prevOpenTurret.gameObject.SetActive(false);
         }
 
-        if ((bool)nowOpenTurret)
+        if (nowOpenTurret)
         {
             nowOpenTurret.transform.localPosition = Vector3.zero;
             nowOpenTurret.transform.localRotation = Quaternion.identity;
