@@ -114,8 +114,7 @@ public class GameManager : MonoBehaviour
             // Pooled objects can come back with a changed scale, so it is reset on reuse.
             damageText.transform.localScale = Vector3.one;
             
-            DamageText dt = damageText.GetComponent<DamageText>();
-            dt.SetText(damage);
+            damageText.GetComponent<DamageText>().SetText(damage);
         }
     }    
 
@@ -143,7 +142,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void WaveStart()
     {
-        if ((int)gameMode == (int)EGAMEMODE.NORMALMODE)
+        if (gameMode == EGAMEMODE.NORMALMODE)
         {
             GoogleAnalyticsV3.instance.LogEvent("노말모드",
                  "웨이브끝",
@@ -178,7 +177,7 @@ public class GameManager : MonoBehaviour
             Startup.Instance.SendEvent("Wave" + WaveNum.ToString(), adjustWave.ToString());
             FaceBookManager.Instance.LogEvent("Wave" + WaveNum.ToString(), adjustWave);
 
-            if ((int)gameMode == (int)EGAMEMODE.NORMALMODE)
+            if (gameMode == EGAMEMODE.NORMALMODE)
             {
                 GoogleAnalyticsV3.instance.LogEvent("노말모드",
               "웨이브첫경험",
@@ -195,7 +194,7 @@ public class GameManager : MonoBehaviour
         }
 
 
-        if ((int)gameMode == (int)EGAMEMODE.NORMALMODE)
+        if (gameMode == EGAMEMODE.NORMALMODE)
         {
             GoogleAnalyticsV3.instance.LogEvent("노말모드",
            "웨이브시작",
@@ -219,7 +218,7 @@ public class GameManager : MonoBehaviour
             if (WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount == 0 && WaveNum != 0)
                 bossFollowBar.SetFillAmount(1);
             else
-                bossFollowBar.SetFillAmount((float)(WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount) / ((float)EnemySpawnManager.Instance.UniqueBossIntervalCount));
+                bossFollowBar.SetFillAmount((float)(WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount) / EnemySpawnManager.Instance.UniqueBossIntervalCount);
 
             waveText.text = "Wave";
             waveNumText.text = WaveNum.ToString();
@@ -235,20 +234,20 @@ public class GameManager : MonoBehaviour
     {
         if (EnemySpawnManager.Instance.isSpawnUniqueBoss && isGameStart)
         {
-            EnemyHealth eh = EnemySpawnManager.Instance.uniqueBossEnemyHealth;
+            EnemyHealth bossHealth = EnemySpawnManager.Instance.uniqueBossEnemyHealth;
 
-            if (eh != null)
+            if (bossHealth != null)
             {
                 bossFollowBar.HpBottomOn();
 
                 if (bossFollowBar)
                 {
                     // Shows the boss HP fraction, for example 30 of 120 gives 0.25.
-                    bossFollowBar.SetFillAmount(eh.hp / eh.maxHp);
+                    bossFollowBar.SetFillAmount(bossHealth.hp / bossHealth.maxHp);
 
 
                     waveText.text = "HP";
-                    waveNumText.text = eh.hp.ToString();
+                    waveNumText.text = bossHealth.hp.ToString();
                 }
 
                 if (firstHpColor)
@@ -273,13 +272,13 @@ public class GameManager : MonoBehaviour
             valueSeconds %= 60;
             int seconds = (int)valueSeconds;
             valueSeconds -= (int)(valueSeconds % 60);
-            int miliSeconds = (int)(valueSeconds * 100);
+            int hundredths = (int)(valueSeconds * 100);
 
             sb.Append(minutes.ToString("D2"));
             sb.Append(":");
             sb.Append(seconds.ToString("D2"));
             sb.Append(".");
-            sb.Append(miliSeconds.ToString("D2"));
+            sb.Append(hundredths.ToString("D2"));
 
             UIManager.Instance.SetMainGameTextTime(sb.ToString());
         }
@@ -348,7 +347,7 @@ public class GameManager : MonoBehaviour
         PlayerInfo.Instance.InterstitialGameStartCountUp();
 
         Debug.Log("StartGame Mode: " + gameMode);
-        if ((int)gameMode == (int)EGAMEMODE.NORMALMODE)
+        if (gameMode == EGAMEMODE.NORMALMODE)
         {
             GoogleAnalyticsV3.instance.LogEvent("노말모드",
              "웨이브시작",
@@ -379,7 +378,7 @@ public class GameManager : MonoBehaviour
         if (myPlanet)
             myPlanet.GameOver();        
 
-        if ((int)gameMode == (int)EGAMEMODE.NORMALMODE)
+        if (gameMode == EGAMEMODE.NORMALMODE)
         {
             GoogleAnalyticsV3.instance.LogEvent("노말모드",
            "웨이브실패",

@@ -254,7 +254,7 @@ public class InAppBuyHelper : MonoBehaviour
 
                 // These turrets read the raw saved level, not GetMyTurretLevel, so there is no 99
                 // check and "Max" is never shown for them.
-                tempLevel = (int)PlayerInfo.Instance.myData.guideSingle_Level;
+                tempLevel = PlayerInfo.Instance.myData.guideSingle_Level;
                 missileLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -272,7 +272,7 @@ public class InAppBuyHelper : MonoBehaviour
                 multiMissileUpgrade.SetActive(true);
                 multiMissileGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.guideMultiple_Level;
+                tempLevel = PlayerInfo.Instance.myData.guideMultiple_Level;
                 multiMissileLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -328,7 +328,7 @@ public class InAppBuyHelper : MonoBehaviour
                 drillUpgrade.SetActive(true);
                 drillGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.drill_Level;
+                tempLevel = PlayerInfo.Instance.myData.drill_Level;
                 drillLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -382,7 +382,7 @@ public class InAppBuyHelper : MonoBehaviour
                 explosionUpgrade.SetActive(true);
                 explosionGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.airExplo_Level;
+                tempLevel = PlayerInfo.Instance.myData.airExplo_Level;
                 explosionLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -508,7 +508,7 @@ public class InAppBuyHelper : MonoBehaviour
                 ghostwaveUpgrade.SetActive(true);
                 ghostwaveGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.pass_Level;
+                tempLevel = PlayerInfo.Instance.myData.pass_Level;
                 ghostwaveLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -526,7 +526,7 @@ public class InAppBuyHelper : MonoBehaviour
                 energyLaserUpgrade.SetActive(true);
                 energyLaserGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.smite_Level;
+                tempLevel = PlayerInfo.Instance.myData.smite_Level;
                 energyLaserLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -587,7 +587,7 @@ public class InAppBuyHelper : MonoBehaviour
                 mineUpgrade.SetActive(true);
                 mineGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.mine_Level;
+                tempLevel = PlayerInfo.Instance.myData.mine_Level;
                 mineLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -605,7 +605,7 @@ public class InAppBuyHelper : MonoBehaviour
                 flameThrowerUpgrade.SetActive(true);
                 flameThrowerGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.flame_Level;
+                tempLevel = PlayerInfo.Instance.myData.flame_Level;
                 flameThrowerLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -624,7 +624,7 @@ public class InAppBuyHelper : MonoBehaviour
                 podLaserUpgrade.SetActive(true);
                 podLaserGet.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.rotateLaser_Level;
+                tempLevel = PlayerInfo.Instance.myData.rotateLaser_Level;
                 podLaserLevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -649,7 +649,7 @@ public class InAppBuyHelper : MonoBehaviour
                 newTurret01Upgrade.SetActive(true);
                 newTurret01Get.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.pendulum_Level;
+                tempLevel = PlayerInfo.Instance.myData.pendulum_Level;
                 newTurret01LevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -667,7 +667,7 @@ public class InAppBuyHelper : MonoBehaviour
                 newTurret02Upgrade.SetActive(true);
                 newTurret02Get.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.buff_Level;
+                tempLevel = PlayerInfo.Instance.myData.buff_Level;
                 newTurret02LevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;
@@ -685,7 +685,7 @@ public class InAppBuyHelper : MonoBehaviour
                 newTurret03Upgrade.SetActive(true);
                 newTurret03Get.SetActive(false);
 
-                tempLevel = (int)PlayerInfo.Instance.myData.firework_Level;
+                tempLevel = PlayerInfo.Instance.myData.firework_Level;
                 newTurret03LevelText.text = "Lv. " + tempLevel;
 
                 tempLevel += 5;

@@ -38,9 +38,9 @@ public class PlanetSkinSlotManager : MonoBehaviour
 
     public void SlotRefresh()
     {
-        foreach(var item in skinList)
+        foreach(var slot in skinList)
         {
-            item.Check();
+            slot.Check();
         }
     }
 }

@@ -53,7 +53,7 @@ public class PlayerInfo : MonoBehaviour
     public bool redPackBought = false;
 
     //스킨 강화 관련
-    const string SKINLEFTFCOUNT = "SKINLEFTCOUNT_{0}";
+    const string SKINLEFTCOUNT = "SKINLEFTCOUNT_{0}";
 
     #region Singleton CallBack
     public static PlayerInfo Instance
@@ -446,20 +446,20 @@ public class PlayerInfo : MonoBehaviour
     public int SaveWaveScore()
     {
         int dataOrder = -1;
-        int saveData = (int)GameManager.Instance.WaveNum;
+        int wave = GameManager.Instance.WaveNum;
 
         //제일 낮은 점수 보다 많은 경우에만 값 변경
-        if (saveData >= myData.highWave[4])
+        if (wave >= myData.highWave[4])
         {
             for (int i = 0;i<5;i++)
             {
-                if(saveData >= myData.highWave[i])
+                if(wave >= myData.highWave[i])
                 {
                     for(int j = 4; j>i ;j--)
                     {
                         myData.highWave[j] = myData.highWave[j - 1];
                     }
-                    myData.highWave[i] = saveData;
+                    myData.highWave[i] = wave;
                     dataOrder = i;
                     break;
                 }
@@ -470,9 +470,9 @@ public class PlayerInfo : MonoBehaviour
         return dataOrder;
     }
 
-    public void AddScore(int addSco)
+    public void AddScore(int addScore)
     {
-        score += addSco;
+        score += addScore;
     }
 
     public void LoadExtraData(bool isSuccess)
@@ -1365,21 +1365,21 @@ public class PlayerInfo : MonoBehaviour
 
     public void GivePlanetSkinShowCount(EPlanetSkin id)
     {
-        ObscuredPrefs.SetInt(string.Format(SKINLEFTFCOUNT,(int)id), 99);
+        ObscuredPrefs.SetInt(string.Format(SKINLEFTCOUNT,(int)id), 99);
     }
 
     public int GetPlanetSkinShowCount(EPlanetSkin id)
     {
-        int count = ObscuredPrefs.GetInt(string.Format(SKINLEFTFCOUNT, (int)id), 0);
+        int count = ObscuredPrefs.GetInt(string.Format(SKINLEFTCOUNT, (int)id), 0);
 
         return count;
     }
 
     public void WatchPlanetSkinADS(EPlanetSkin id)
     {
-        int count = ObscuredPrefs.GetInt(string.Format(SKINLEFTFCOUNT, (int)id), 0);
+        int count = ObscuredPrefs.GetInt(string.Format(SKINLEFTCOUNT, (int)id), 0);
         count++;
 
-        ObscuredPrefs.SetInt(string.Format(SKINLEFTFCOUNT, (int)id), count);
+        ObscuredPrefs.SetInt(string.Format(SKINLEFTCOUNT, (int)id), count);
     }
 }

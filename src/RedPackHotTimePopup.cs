@@ -68,7 +68,7 @@ public class RedPackHotTimePopup : MonoBehaviour
             mineUpgrade.SetActive(true);
             mineGet.SetActive(false);
 
-            tempLevel = (int)PlayerInfo.Instance.myData.mine_Level;
+            tempLevel = PlayerInfo.Instance.myData.mine_Level;
             mineLevelText.text = "Lv. " + tempLevel;
 
             tempLevel += 5;
@@ -86,7 +86,7 @@ public class RedPackHotTimePopup : MonoBehaviour
             flameThrowerUpgrade.SetActive(true);
             flameThrowerGet.SetActive(false);
 
-            tempLevel = (int)PlayerInfo.Instance.myData.flame_Level;
+            tempLevel = PlayerInfo.Instance.myData.flame_Level;
             flameThrowerLevelText.text = "Lv. " + tempLevel;
 
             tempLevel += 5;
@@ -104,7 +104,7 @@ public class RedPackHotTimePopup : MonoBehaviour
             podLaserUpgrade.SetActive(true);
             podLaserGet.SetActive(false);
 
-            tempLevel = (int)PlayerInfo.Instance.myData.rotateLaser_Level;
+            tempLevel = PlayerInfo.Instance.myData.rotateLaser_Level;
             podLaserLevelText.text = "Lv. " + tempLevel;
 
             tempLevel += 5;

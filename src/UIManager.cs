@@ -1081,7 +1081,7 @@ public class UIManager : MonoBehaviour
             prepareSceneObj.SetActive(false);
         });
         previewManager.gameObject.SetActive(false);
-        Camera.main.transform.DOMove(new Vector3(0, 0, -10), 0.3f).SetUpdate(true).SetDelay(0.3f);
+        Camera.main.transform.DOMove(new Vector3(0, cameraNormalPosY, -10), 0.3f).SetUpdate(true).SetDelay(0.3f);
         Camera.main.DOOrthoSize(cameraNormalSize, 0.3f).SetUpdate(true).SetDelay(0.3f);
         mainObj.SetActive(true);
         mainGroup.alpha = 0f;
@@ -1198,7 +1198,7 @@ public class UIManager : MonoBehaviour
         }
 
         previewManager.gameObject.SetActive(false);
-        Camera.main.transform.DOMove(new Vector3(0, 0, -10), 0.3f).SetUpdate(true).SetDelay(0.3f);
+        Camera.main.transform.DOMove(new Vector3(0, cameraNormalPosY, -10), 0.3f).SetUpdate(true).SetDelay(0.3f);
         // The rest of the start-up, including spawning, waits until the camera zoom-out finishes,
         // in GameStartOver.
         Camera.main.DOOrthoSize(cameraNormalSize, 0.3f).SetUpdate(true).SetDelay(0.3f).OnComplete(() => 
@@ -1362,7 +1362,7 @@ public class UIManager : MonoBehaviour
         // tick about every 0.083 s. The 18 and 26 passed in match the lengths of the two typed
         // messages.
         float intervalTime = duration/count;
-        int countInt = 0;
+        int playedCount = 0;
         while(true)
         {
             intervalTotaltime += Time.deltaTime;
@@ -1373,8 +1373,8 @@ public class UIManager : MonoBehaviour
                 // forward. This way, frame jitter does not stretch the total.
                 intervalTotaltime -= intervalTime;
                 AudioManager.Instance.PlaySFX("ui_text");
-                countInt++;
-                if(countInt >= count)
+                playedCount++;
+                if(playedCount >= count)
                 {
                     break;
                 }
@@ -1659,7 +1659,7 @@ public class UIManager : MonoBehaviour
         #region 점수 화면 관련 시작
         // The clear time is shown only for a normal-mode clear after the unique boss has been
         // killed. Infinity mode always hides it.
-        if((int)GameManager.Instance.gameMode == (int)EGAMEMODE.NORMALMODE)
+        if(GameManager.Instance.gameMode == EGAMEMODE.NORMALMODE)
         {
             if(PlayerInfo.Instance.myData.killUniqueBoss && isClear)
             {
@@ -1686,7 +1686,7 @@ public class UIManager : MonoBehaviour
                 // The builder is shared with CheckTimeobj, so it must be cleared before reuse.
                 sb.Length = 0;
 
-                int min = 0, sec = 0, milisec;
+                int min = 0, sec = 0, hundredths;
 
                 // Worked example: 83.456 s gives min 1. The remainder 23.456 gives sec 23, and its
                 // fractional part 0.456 gives 45 hundredths, so the display is "01:23.45".
@@ -1694,13 +1694,13 @@ public class UIManager : MonoBehaviour
                 myTime = myTime % 60;
                 sec = (int)myTime;
                 myTime -= (int)(myTime % 60);
-                milisec = (int)(myTime * 100);
+                hundredths = (int)(myTime * 100);
 
                 sb.Append(min.ToString("D2"));
                 sb.Append(":");
                 sb.Append(sec.ToString("D2"));
                 sb.Append(".");
-                sb.Append(milisec.ToString("D2"));
+                sb.Append(hundredths.ToString("D2"));
 
                 scoreTimeText.text = sb.ToString();
                 
@@ -1722,7 +1722,7 @@ public class UIManager : MonoBehaviour
         // highlight. ranksText and scoresText are indexed together, so they must have the same
         // length.
         int currentRank = -1;
-        if((int)GameManager.Instance.gameMode == (int)EGAMEMODE.NORMALMODE)
+        if(GameManager.Instance.gameMode == EGAMEMODE.NORMALMODE)
         {
             SocialPlatformManager.Instance.ScoreReport();
             currentRank = PlayerInfo.Instance.SaveScore();
@@ -1816,7 +1816,7 @@ public class UIManager : MonoBehaviour
         scoreSceneCanvasGroup.alpha = 0f;
         scoreSceneCanvasGroup.DOFade(1f, 0.2f).SetUpdate(true);
 
-        if((int)GameManager.Instance.gameMode == (int)EGAMEMODE.NORMALMODE)
+        if(GameManager.Instance.gameMode == EGAMEMODE.NORMALMODE)
         {
             for(int i = 0; i< highScoreTexts.Length; i++)
             {
@@ -1859,31 +1859,31 @@ public class UIManager : MonoBehaviour
         // Picks the multiplier for the rewarded-video payout. A roll of 0.6 or below gives x2
         // (60%), up to 0.85 gives x3 (25%), and anything above gives x4 (15%). The text colour
         // follows the tier.
-        int probability;
+        int multiplier;
         float rand = UnityEngine.Random.value;
         if(rand <= 0.6f)
         {
             getX3X4Text.color = myColor.GetColor(75,152,57,255);
-            probability = 2;
+            multiplier = 2;
         }
         else if(rand <= 0.85f)
         {
             getX3X4Text.color = myColor.GetColor(64,104,159,255);
-            probability = 3;
+            multiplier = 3;
         }
         else
         {
             getX3X4Text.color = myColor.GetColor(104,42,140,255);
-            probability = 4;
+            multiplier = 4;
         }
 
         getCoinText.text = PlayerInfo.Instance.roundGetCoin.ToString("N0");
 
         // Worked example: 150 coins earned this round at x3 sets getAdsCoin to 450. That is the
         // value shown on the button and granted later by ShowAdsSuccessGetCoinCorou.
-        getAdsCoin = PlayerInfo.Instance.roundGetCoin * probability;
+        getAdsCoin = PlayerInfo.Instance.roundGetCoin * multiplier;
         getCoinbtnText.text = getAdsCoin.ToString("N0");
-        getX3X4Text.text = "x" + probability.ToString();
+        getX3X4Text.text = "x" + multiplier.ToString();
 
         if(getcoinEffectADSSuccess != null)
         {
@@ -3248,7 +3248,7 @@ public class UIManager : MonoBehaviour
 
             float myTime = PlayerInfo.Instance.myData.myClearTime;
 
-            int min = 0, sec = 0, milisec;
+            int min = 0, sec = 0, hundredths;
 
             // Same formatting as in GameOver. For example, a stored 83.456 s reads "01:23.45", and
             // an unset 0 reads "00:00.00".
@@ -3256,13 +3256,13 @@ public class UIManager : MonoBehaviour
             myTime = myTime % 60;
             sec = (int)myTime;
             myTime -= (int)(myTime % 60);
-            milisec = (int)(myTime * 100);
+            hundredths = (int)(myTime * 100);
 
             sb.Append(min.ToString("D2"));
             sb.Append(":");
             sb.Append(sec.ToString("D2"));
             sb.Append(".");
-            sb.Append(milisec.ToString("D2"));
+            sb.Append(hundredths.ToString("D2"));
 
             mainTimeText.text = sb.ToString();
         }
